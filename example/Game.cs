@@ -24,12 +24,13 @@ namespace LGExtended.Example
             var hair = new LGHairExtended { texPath = "Hair/LGBob", drawData = new DrawData { scale = 1.2f } };
             hair.scaleData = new LGHairExtended.ScaleData { south = new Vector2(0.9f, 1.1f) };
             hair.drawData.offsets[Rot4.South.AsInt] = new Vector3(0f, 0f, 0.1f);
-            var tags = new CultureDef { styleItemTags = new() { new StyleItemTagWeighted { Tag = "LGhair" } } };
-            var byKind = new Pawn { kindDef = new() { styleItemTags = tags.styleItemTags }, story = new() { hairDef = hair } };
-            var byCulture = new Pawn { story = new(), Faction = new() { def = new() { allowedCultures = new() { tags } } } };
-            foreach (Pawn pawn in new[] { byKind, byCulture, new Pawn { story = new() } })
+            var culture = new CultureDef { styleItemTags = new() { new StyleItemTagWeighted { Tag = "LGhair" } } };
+            var byKind = new Pawn { kindDef = new() { styleItemTags = culture.styleItemTags }, story = new() { hairDef = hair } };
+            var byCulture = new Pawn { story = new(), Faction = new() { def = new() { allowedCultures = new() { culture } } } };
+            var neither = new Pawn { story = new() };
+            foreach (Pawn pawn in new[] { byKind, byCulture, neither })
                 Console.WriteLine($"J2 wants LG hair: {PawnStyleItemChooser.WantsToUseStyle(pawn, hair)}");
-            Console.WriteLine($"J2 plain hair: {PawnStyleItemChooser.WantsToUseStyle(new Pawn { story = new() }, new HairDef())}");
+            Console.WriteLine($"J2 plain hair: {PawnStyleItemChooser.WantsToUseStyle(neither, new HairDef())}");
             Graphic graphic = hair.GraphicFor(byKind, new Color());
             Console.WriteLine($"J3 graphic: {graphic.GetType().Name} {graphic.path} {graphic.shader.name} {graphic.drawSize}");
             var node = new LGPawnRenderNode_Hair(byKind, null, null);
