@@ -30,7 +30,6 @@ namespace LGExtended.Example
             var neither = new Pawn { story = new() };
             foreach (Pawn pawn in new[] { byKind, byCulture, neither })
                 Console.WriteLine($"J2 wants LG hair: {PawnStyleItemChooser.WantsToUseStyle(pawn, hair)}");
-            Console.WriteLine($"J2 plain hair: {PawnStyleItemChooser.WantsToUseStyle(neither, new HairDef())}");
             Graphic graphic = hair.GraphicFor(byKind, new Color());
             Console.WriteLine($"J3 graphic: {graphic.GetType().Name} {graphic.path} {graphic.shader.name} {graphic.drawSize}");
             var node = new LGPawnRenderNode_Hair(byKind, null, null);

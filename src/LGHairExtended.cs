@@ -4,7 +4,7 @@
  * postfix vetoes choosing an LGHairExtended style unless the character's kind, or else its
  * faction's cultures, carries the "LGhair" tag. Two render postfixes add drawData's offset to hair
  * nodes and multiply their scale by drawData's scale and the per-direction scale. A custom hair
- * node sizes its mesh from the same drawData scale.
+ * node sizes its mesh from the same drawData scale instead.
  */
 using System.Collections.Generic;
 using RimWorld;
@@ -165,7 +165,7 @@ namespace LGExtended
             var itemDef = parms.pawn?.story?.hairDef as LGHairExtended;
             if (itemDef == null) return;
 
-            if (itemDef.drawData != null)
+            if (itemDef.drawData != null && !(node is LGPawnRenderNode_Hair))
             {
                 // Only x and z are scaled because hair is drawn in the x-z plane; y is left as is.
                 float s = itemDef.drawData.ScaleFor(parms.pawn);

@@ -31,7 +31,6 @@ namespace Verse
 
     public class Def
     {
-        public string defName;
         public virtual void PostLoad() { }
     }
 

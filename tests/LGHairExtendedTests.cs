@@ -34,9 +34,9 @@ public class LGHairExtendedTests
 
     private static bool WantsLG(Pawn pawn) => PawnStyleItemChooser.WantsToUseStyle(pawn, new LGHairExtended());
 
-    private static (Vector3, Vector3) Draw(HairDef hair, Rot4 facing, bool hairNode = true)
+    private static (Vector3, Vector3) Draw(HairDef hair, Rot4 facing, PawnRenderNode node = null)
     {
-        var node = hairNode ? new PawnRenderNode_Hair(null, null, null) : new PawnRenderNode(null, null, null);
+        node ??= new PawnRenderNode_Hair(null, null, null);
         var parms = new PawnDrawParms { pawn = PawnWith(hair: hair), facing = facing };
         var worker = new PawnRenderNodeWorker();
         return (worker.OffsetFor(node, parms, out _), worker.ScaleFor(node, parms));
@@ -115,7 +115,7 @@ public class LGHairExtendedTests
         // Other hair and other nodes are untouched.
         var hair = new LGHairExtended { drawData = new DrawData { scale = 2f, offsets = new[] { Vector3.one } } };
         Assert.Equal((Vector3.zero, Vector3.one), Draw(new HairDef(), Rot4.North));
-        Assert.Equal((Vector3.zero, Vector3.one), Draw(hair, Rot4.North, false));
+        Assert.Equal((Vector3.zero, Vector3.one), Draw(hair, Rot4.North, new PawnRenderNode(null, null, null)));
         Assert.Null(Mesh(new HairDef()));
         // Without drawData the offset is unchanged and only scaleData scales.
         hair = new LGHairExtended { scaleData = new LGHairExtended.ScaleData { north = new Vector2(2f, 3f) } };
@@ -125,7 +125,9 @@ public class LGHairExtendedTests
     [Fact]
     public void CustomNodeMeshIsSizedByDrawDataScale()
     {
-        Assert.Equal(new Vector2(3f, 3f), Mesh(new LGHairExtended { drawData = new DrawData { scale = 2f } }).size);
+        var hair = new LGHairExtended { drawData = new DrawData { scale = 2f } };
+        Assert.Equal(new Vector2(3f, 3f), Mesh(hair).size);
+        Assert.Equal(Vector3.one, Draw(hair, Rot4.North, new LGPawnRenderNode_Hair(null, null, null)).Item2);
     }
 
     [Fact]
