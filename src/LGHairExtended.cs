@@ -155,7 +155,8 @@ namespace LGExtended
             __result += itemDef.drawData.OffsetForRot(parms.facing);
         }
 
-        // Multiplies the vanilla scale by drawData's scale and the per-rotation scale.
+        // Multiplies the vanilla scale by drawData's scale, unless the custom node's mesh has it, and the
+        // per-rotation scale.
         [HarmonyPatch("ScaleFor")]
         [HarmonyPostfix]
         private static void ScaleFor_Postfix(PawnRenderNode node, PawnDrawParms parms, ref Vector3 __result)
