@@ -122,10 +122,9 @@ namespace LGExtended
             // Returning null here makes the hairstyle draw nothing.
             if (noGraphic)
                 return null;
-            ShaderTypeDef shaderTypeDef = this.overrideShaderTypeDef;
             // Draw size is fixed at Vector2.one because sizing is applied later through ScaleFor
             // and MeshSetFor. An override shader replaces the default CutoutHair.
-            return GraphicDatabase.Get<Graphic_Multi>(this.texPath, shaderTypeDef?.Shader ?? ShaderDatabase.CutoutHair, Vector2.one, color);
+            return GraphicDatabase.Get<Graphic_Multi>(texPath, overrideShaderTypeDef?.Shader ?? ShaderDatabase.CutoutHair, Vector2.one, color);
         }
 
         // Per-rotation scale.
